@@ -32,8 +32,11 @@ static class Play
         return output.ToString();
     }
 
+    // Game_Info's score and start level are static, so they are set as a fresh run has them.
     public static void ToTitle()
     {
+        Game_Info.InitScore();
+        Game_Info.SetStartClass(0);
         Scene.Build();
         Lines("40", "Return 80");
     }
