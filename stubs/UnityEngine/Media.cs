@@ -70,19 +70,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        bool m_bPlaying;
 
-        public void Play()
-        {
-            m_bPlaying = true;
-            Console.WriteLine("[audio] play " + clip.name + (loop ? " (loop)" : ""));
-        }
-
-        public void Stop()
-        {
-            if (m_bPlaying) Console.WriteLine("[audio] stop " + clip.name);
-            m_bPlaying = false;
-        }
+        public void Play() { Console.WriteLine("[audio] play " + clip.name + (loop ? " (loop)" : "")); }
+        public void Stop() { if (clip) Console.WriteLine("[audio] stop " + clip.name); }
 
         public void PlayOneShot(AudioClip clip) { Console.WriteLine("[audio] sound " + clip.name); }
     }
