@@ -121,10 +121,8 @@ public static class Scene
         GameObject goPrompt = GameObject.Find("PressEnter");
         if (goPrompt && goPrompt.renderer.enabled) text.AppendLine("PRESS ENTER");
         GameObject goTitle = GameObject.Find("Title_Manager(Clone)");
-        if (goTitle && goTitle.GetComponent<Title_Manager>().R_mode() >= 0)
-        {
-            text.AppendLine("choice " + sc_sChoiceNames[goTitle.GetComponent<Title_Manager>().R_mode()]);
-        }
+        int iChoice = goTitle ? goTitle.GetComponent<Title_Manager>().R_mode() : -1;
+        if (iChoice >= 0) text.AppendLine("choice " + sc_sChoiceNames[iChoice]);
 
         Game_FieldManager field = Game_FieldManager.GetInst();
         if (!field) return text.ToString();

@@ -62,7 +62,8 @@ public class RuleTests
         Assert.True(field.IsBlock_Stop(0, 0));
         Assert.Equal(3, field.GetBlockColor(0, 0));
         Assert.Equal(new Vector3(field.GetStopBlockX(0), field.GetStopBlockY(0), field.GetStopBlockZ(1)), goBlock.transform.position);
-        Assert.Equal((0, 0, 1), (goBlock.GetComponent<Game_Block_Base>().GetBlockPosX(), goBlock.GetComponent<Game_Block_Base>().GetBlockPosY(), goBlock.GetComponent<Game_Block_Base>().GetBlockPosZ()));
+        Game_Block_Base block = goBlock.GetComponent<Game_Block_Base>();
+        Assert.Equal((0, 0, 1), (block.GetBlockPosX(), block.GetBlockPosY(), block.GetBlockPosZ()));
 
         GameObject goOther = field.MakeBlock(0);
         field.SetStopBlock(0, 0, 0, goOther);

@@ -37,7 +37,7 @@ namespace UnityEngine
                 b.Send("Start");
             }
             foreach (MonoBehaviour b in behaviours.Where(IsRunning)) b.Send("Update");
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.m_bStarted && IsRunning(b))) b.Send("OnGUI");
+            foreach (MonoBehaviour b in behaviours.Where(b => b.m_bStarted && IsRunning(b))) b.Send("OnGUI");
             while (s_destroy.Count > 0)
             {
                 GameObject[] destroy = s_destroy.ToArray();
