@@ -98,7 +98,7 @@ public class Game_Info {
 		new FallBlockTypeShift( -1,  1, 1 ),
 		new FallBlockTypeShift( -1, -1, 1 ),
 		new FallBlockTypeShift(  1,  1, 1 ),
-		new FallBlockTypeShift( -1, -1, 1 ),
+		new FallBlockTypeShift(  1, -1, 1 ),
 	};
 	/// <summary>
 	/// The index order here is what sc_BlockTypeList_Lv refers to: 0 is A and 8 is I. Reordering

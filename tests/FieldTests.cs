@@ -55,6 +55,11 @@ public class FieldTests
         Assert.Empty(Play.Falling());
         Assert.Equal(start, Play.Shape(Play.Settled()));
         Assert.Equal(0, Play.Settled().Min(c => c.y));
+
+        // A hard game's second piece is I: six cells, its four corners round the middle pair.
+        Play.ToGame("DownArrow");
+        Play.Lines("DownArrow:20 40");
+        Assert.Equal(new[] { (0, 0), (0, 2), (1, 1), (2, 0), (2, 1), (2, 2) }, Play.Shape(Play.Falling()));
     }
 
     [Fact]
