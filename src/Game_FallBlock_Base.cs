@@ -26,7 +26,7 @@ public partial class Game_FallBlock_Base : System_Mover_Base {
     /// Set while the piece is still falling, so the lock sound plays only on the first frame of
     /// landing.
     /// </summary>
-    bool	m_fWaitCounter_First = true;
+    bool	m_bWaitCounter_First = true;
 
     float			m_fWaitSec_Rotate_Now		= 0.0f;
     int				m_iTurnBlockUpdateWaitFrame	= 0;

@@ -218,10 +218,10 @@ public partial class Game_FallBlock_Base : System_Mover_Base {
     protected bool FallDown() {
     	if(MoveBlock(0,-1)) {
         	// The lock sound plays only on the first blocked frame after falling.
-        	if(m_fWaitCounter_First) {
+        	if(m_bWaitCounter_First) {
 				Sound_Manager.GetInst().PlaySound(eSoundID.eGame_Stone_Lock);
 			}
-        	m_fWaitCounter_First = false;
+        	m_bWaitCounter_First = false;
 
         m_fWaitCounter_Now -= GetDeltaTime();
 			// The grace timer is not reset on landing, only refilled by SetFallSpeed, so grace is
@@ -233,7 +233,7 @@ public partial class Game_FallBlock_Base : System_Mover_Base {
       } else {
         // XŒÅ’è
         m_fMoveCounter_Now = m_fMoveCounter_Max;
-        m_fWaitCounter_First = true;
+        m_bWaitCounter_First = true;
       }
       return false;
 
