@@ -282,8 +282,8 @@ public class Game_FieldManager : System_Mover_Base
                 int iLevel = Game_Info.GetGameLevel();
                 // The piece kind is drawn only from the list for the current level, so the level
                 // must index into sc_BlockTypeList_Lv.
-                int[] sc_iLevelBlockList = Game_Info.sc_BlockTypeList_Lv[iLevel];
-                int iKind = sc_iLevelBlockList[Random.Range(0, sc_iLevelBlockList.Length)];
+                int[] iLevelBlockList = Game_Info.sc_BlockTypeList_Lv[iLevel];
+                int iKind = iLevelBlockList[Random.Range(0, iLevelBlockList.Length)];
                 FallBlockTypeShift[] block = Game_Info.sc_BlockTypeList[iKind];
 
                 for (int i = 0; i < block.Length; i++)
@@ -808,21 +808,21 @@ public class Game_FieldManager : System_Mover_Base
         int iIndex = iY * m_iFieldGrid_GridX + iX;
         if (null != m_goFieldGrid[iIndex])
         {
-            string objTemp = "" + m_goFieldGrid[iIndex].name;
+            string strName = "" + m_goFieldGrid[iIndex].name;
             
-            if (objTemp.IndexOf("1") >= 0)
+            if (strName.IndexOf("1") >= 0)
             {
                 return 1;
             }
-            else if (objTemp.IndexOf("2") >= 0)
+            else if (strName.IndexOf("2") >= 0)
             {
                 return 2;
             }
-            else if (objTemp.IndexOf("3") >= 0)
+            else if (strName.IndexOf("3") >= 0)
             {
                 return 3;
             }
-            else if (objTemp.IndexOf("4") >= 0)
+            else if (strName.IndexOf("4") >= 0)
             {
                 return 4;
             }
