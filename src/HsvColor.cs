@@ -42,17 +42,17 @@ public class HsvColor {
 
 		// With no saturation every channel equals v, rounded to a step of 1/255.
 		if(s == 0) {
-			short red_blue = System.Convert.ToInt16(v * 255);
-			color = new Color(red_blue / 255f, red_blue / 255f, red_blue / 255f);
+			short gray = System.Convert.ToInt16(v * 255);
+			color = new Color(gray / 255f, gray / 255f, gray / 255f);
 		} else {
 			// Selects one of six 60-degree sectors; f is the position inside it, e.g. h 90 gives
 			// sector 1 and f 0.5.
-			int tmp = (int)(Mathf.Floor(h / 60) % 6);
-			float f = h / 60 - tmp;
+			int sector = (int)(Mathf.Floor(h / 60) % 6);
+			float f = h / 60 - sector;
 			float p = v * (1 - s);
 			float q = v * (1 - f * s);
 			float t = v * (1 - (1 - f) * s);
-			switch(tmp) {
+			switch(sector) {
 				case 0:
 					r = v;
 					g = t;
