@@ -35,7 +35,7 @@ public class Title_Manager : Menu_Base {
 	/// and set to true once a difficulty is decided.
 	/// </summary>
 	static bool m_bCubeKill;
-	private bool mode;
+	private bool menu_open;
 	private float timer;
 	private float timer_target = 1f;
 	private Texture2D blacktexture;
@@ -54,7 +54,7 @@ public class Title_Manager : Menu_Base {
 	int d_push = 0;
 	private GameObject	block;
 	private GameObject	black;
-	private GameObject b;
+	private GameObject black_prefab;
 	private GameObject	camera;
 	//=============================/
 	private GameObject	live;
@@ -187,10 +187,10 @@ public class Title_Manager : Menu_Base {
 
 		//initial location  
 		block = (GameObject)Resources.Load( "Game/Game_Block_Normal" );
-		GameObject Camera = Resources.Load( "GUICamera" ) as GameObject;
-		b = Resources.Load( "Game/black" ) as GameObject;
+		GameObject camera_prefab = Resources.Load( "GUICamera" ) as GameObject;
+		black_prefab = Resources.Load( "Game/black" ) as GameObject;
 
-		Instantiate( Camera );
+		Instantiate( camera_prefab );
 		// Found by the Instantiate clone name, so this needs exactly one object named
 		// GUICamera(Clone).
 		camera = GameObject.Find( "GUICamera(Clone)" );
@@ -201,12 +201,12 @@ public class Title_Manager : Menu_Base {
 			// SendMessage needs a receiver of Cube_Ini on the camera object.
 			camera.SendMessage( "Cube_Ini" );
 
-			black = Instantiate(b,new Vector3(287f,0,-118f),Quaternion.identity)as GameObject;
+			black = Instantiate(black_prefab,new Vector3(287f,0,-118f),Quaternion.identity)as GameObject;
 			Debug.Log( camera );
-			// mode stays true from here on, which also keeps OnGUI drawing the menu.
-			mode = true;
+			// menu_open stays true from here on, which also keeps OnGUI drawing the menu.
+			menu_open = true;
 		}
-		return mode;
+		return menu_open;
 	}
 
 	private void TitleMain2_Init(){
@@ -227,7 +227,7 @@ public class Title_Manager : Menu_Base {
 	}
 
 	void OnGUI(){
-		if (mode == true ) {
+		if (menu_open == true ) {
 			// Each OnGUI call moves timer one fifth of the way to its target: 0 toward 1 gives
 			// 0.2, 0.36, 0.488. OnGUI can run several times per frame (layout and repaint), so the
 			// speed depends on the event count.
