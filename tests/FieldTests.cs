@@ -127,13 +127,7 @@ public class FieldTests
         Assert.Empty(Play.Falling());
 
         GameObject goPrompt = GameObject.Find("PressEnter");
-        var alphas = new HashSet<float>();
-        for (int i = 0; i < 60; i++)
-        {
-            Play.Lines("1");
-            alphas.Add(goPrompt.renderer.material.color.a);
-        }
-        Assert.Equal(new[] { 0.7f, 1.0f }, alphas.OrderBy(a => a));
+        Assert.Equal(new[] { 0.7f, 1.0f }, Play.Alphas(goPrompt).Distinct().OrderBy(a => a));
 
         Play.Lines("Return");
         Assert.False(goPrompt);

@@ -15,12 +15,7 @@ public class MenuTests
         Play.Lines("10");
         Assert.True(goPrompt.renderer.enabled);
 
-        var alphas = new List<float>();
-        for (int i = 0; i < 60; i++)
-        {
-            Play.Lines("1");
-            alphas.Add(goPrompt.renderer.material.color.a);
-        }
+        List<float> alphas = Play.Alphas(goPrompt);
         Assert.Equal(new[] { 0.7f, 1.0f }, alphas.Distinct().OrderBy(a => a));
         Assert.InRange(alphas.Count(a => a == 1.0f), 6, 7);
 

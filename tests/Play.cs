@@ -57,6 +57,18 @@ static class Play
         return log;
     }
 
+    // The prompt's alpha on each of the next 60 frames, one blink cycle.
+    public static List<float> Alphas(GameObject goPrompt)
+    {
+        var alphas = new List<float>();
+        for (int i = 0; i < 60; i++)
+        {
+            Lines("1");
+            alphas.Add(goPrompt.renderer.material.color.a);
+        }
+        return alphas;
+    }
+
     public static string Menu() { return Scene.Show().Split(' ')[1]; }
 
     // The cells of the Player's text field whose mark fits, as (x, y) with row 0 at the bottom.
